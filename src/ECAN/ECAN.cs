@@ -49,4 +49,35 @@ namespace ECAN
         public Byte Timing1;
         public Byte Mode;
     };
+
+    /// <summary>
+    /// Calls into the adapter's driver library. Each status call returns STATUS_OK on success;
+    /// Transmit and Receive return how many frames went or came.
+    /// </summary>
+    public static class ECANDLL
+    {
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus OpenDevice(uint DeviceType, uint DeviceInd, uint Reserved);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus CloseDevice(uint DeviceType, uint DeviceInd);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus InitCAN(uint DeviceType, uint DeviceInd, uint CANInd, ref INIT_CONFIG InitConfig);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus StartCAN(uint DeviceType, uint DeviceInd, uint CANInd);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus ResetCAN(uint DeviceType, uint DeviceInd, uint CANInd);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern ECANStatus ReadErrInfo(uint DeviceType, uint DeviceInd, uint CANInd, out CAN_ERR_INFO ErrInfo);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern uint Transmit(uint DeviceType, uint DeviceInd, uint CANInd, CAN_OBJ[] Send, ushort Length);
+
+        [DllImport("ECANVCI.dll")]
+        public static extern uint Receive(uint DeviceType, uint DeviceInd, uint CANInd, out CAN_OBJ Receive, uint Length, uint WaitTime);
+    }
 }
