@@ -1,8 +1,9 @@
 /*
  * Stand-in for the USB-CAN adapter's driver library (ECANVCI.dll) and for the DAB converter
  * board on the bus behind it. It exports only the calls ECAN.ECANDLL imports. The board keeps
- * the settings frames written to it, answers read requests, follows run/stop/error-reset, and
- * queues monitor frames 48, 49 and 50 every 500 ms. One board per process.
+ * the settings frames written to it, answers connect and read requests with them, follows
+ * run/stop/error-reset, and queues monitor frames 48, 49 and 50 every 500 ms. One board per
+ * process.
  * Build: gcc -shared -fPIC -o libECANVCI.so ECANVCI.c
  */
 #include <pthread.h>
@@ -110,10 +111,19 @@ static void queue_monitor(void)
     }
 }
 
+static void queue_settings(uint32_t id)
+{
+    uint8_t *data = queue_frame(id);
+
+    if (data) {
+        memcpy(data, stored[id], 8);
+    }
+}
+
 static void board_receive(const CAN_OBJ *frame)
 {
+    static const uint8_t settings_ids[] = { 16, 18, 32, 34, 36, 38 };
     uint32_t id = frame->ID;
-    uint8_t *data;
 
     if ((id >= 16 && id <= 19) || (id >= 32 && id <= 39)) {
         if (id & 1) {
@@ -122,8 +132,13 @@ static void board_receive(const CAN_OBJ *frame)
                 /* The board numbers the modes the other way round: CC is 1, CV is 0. */
                 stored[16][7] = frame->Data[7] == 0 ? 1 : 0;
             }
-        } else if ((data = queue_frame(id)) != NULL) {
-            memcpy(data, stored[id], 8);
+        } else {
+            queue_settings(id);
+        }
+    } else if (id == 1) {
+        /* connect: the board answers with all its settings */
+        for (unsigned i = 0; i < sizeof settings_ids; i++) {
+            queue_settings(settings_ids[i]);
         }
     } else if (id == 3) {
         state = RUN;
@@ -133,7 +148,7 @@ static void board_receive(const CAN_OBJ *frame)
         error_bits = 0;
         state = STANDBY;
     }
-    /* 1 (connect), 2 (disconnect), 13 and 14 (SPS on and off) need no answer. */
+    /* 2 (disconnect), 13 and 14 (SPS on and off) need no answer. */
 }
 
 uint32_t OpenDevice(uint32_t device_type, uint32_t device_index, uint32_t reserved)

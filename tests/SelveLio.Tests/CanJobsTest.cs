@@ -29,6 +29,8 @@ namespace SelveLio.Tests
         {
             main.Raise("btnOD_Click");
             Assert.Equal("Close Device", main.Get<Button>("btnOD").Text);
+            // The board answers the connect frame with its settings; 38 is the last of them.
+            main.WaitFor(() => Text("tbSPS") != "");
         }
 
         private void WriteSettings1()
@@ -56,9 +58,12 @@ namespace SelveLio.Tests
         public void OpenDeviceEnablesTheGroupsAndASecondClickClosesItOnTheNextTick()
         {
             string[] groups = { "gpControl", "gpChart", "tabControl1" };
+            Assert.Equal("", Text("tbxSetVsec") + Text("tbxSetIsec") + Text("tbxPIiKp"));
 
             Open();
             Assert.All(groups, name => Assert.True(main.Get<Control>(name).Enabled));
+            // After OpenDevice every byte the board holds is zero.
+            Assert.Equal(new[] { "0", "-328", "0.0000" }, new[] { Text("tbxSetVsec"), Text("tbxSetIsec"), Text("tbxPIiKp") });
 
             main.Raise("btnOD_Click");
             main.WaitFor(() => main.Get<Button>("btnOD").Text == "Open Device");
