@@ -1759,7 +1759,7 @@ namespace SelveLio
             pktSndKM4.data[6] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) % 256);
             pktSndKM4.data[7] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) / 256);
             pktSndKM4.data[8] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) % 256);
-            pktSndKM4.data[9] = (byte)cmbOprtMode.SelectedIndex;
+            pktSndKM4.data[9] = (byte)(cmbOprtMode.SelectedIndex == 0 ? 1 : 0);
             pktSndKM4.sum = serialPort.GetCheckSum(pktSndKM4);
 
             Packet pktRtnKM4 = new Packet();
@@ -2139,10 +2139,9 @@ namespace SelveLio
                     // the bytes are 127 and 138.
                     frameinfo1.data[5] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) / 256);
                     frameinfo1.data[6] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) % 256);
-                    // The mode byte is the raw combo index (0 or 1). Read decoding maps 0 and 2 to
-                    // index 1 and maps 1 and 3 to index 0, so the device's mode numbering differs
-                    // from the combo order.
-                    frameinfo1.data[7] = (byte)cmbOprtMode.SelectedIndex;
+                    // The device numbers the modes the other way round from the combo: CC (index
+                    // 0) is 1 and CV (index 1) is 0, as the read decoding of frame 16 shows.
+                    frameinfo1.data[7] = (byte)(cmbOprtMode.SelectedIndex == 0 ? 1 : 0);
                     CanWrite(frameinfo1);
                     // The Ibus setpoint gets its own frame, ID 19, because frame 17 already uses
                     // all eight data bytes.

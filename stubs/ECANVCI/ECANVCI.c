@@ -128,10 +128,6 @@ static void board_receive(const CAN_OBJ *frame)
     if ((id >= 16 && id <= 19) || (id >= 32 && id <= 39)) {
         if (id & 1) {
             memcpy(stored[id - 1], frame->Data, 8);
-            if (id == 17) {
-                /* The board numbers the modes the other way round: CC is 1, CV is 0. */
-                stored[16][7] = frame->Data[7] == 0 ? 1 : 0;
-            }
         } else {
             queue_settings(id);
         }
