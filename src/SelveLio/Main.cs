@@ -1731,6 +1731,11 @@ namespace SelveLio
 
         private bool Write1()
         {
+            if (!AreNumbers(tbxSetVsec, tbxSetVbus, tbxSetIsec, tbxSetIbus))
+            {
+                return false;
+            }
+
             // A serial write is a three-step sequence: CMD_REQ, then CMD_CMDLEN with the payload
             // length, then the payload. Each step needs an acknowledgement before the next is
             // sent.
@@ -1780,6 +1785,12 @@ namespace SelveLio
 
         private bool Write2()
         {
+            if (!AreNumbers(tbxPIiKp, tbxPIiKi, tbxPIvKp, tbxPIvKi, tbxPRiKp, tbxPRiKr, tbxPRvKp, tbxPRvKr,
+                txtVsecRampStep, txtIsecRampStep, txtVpriRampStep, txtIpriRampStep, tbSPS))
+            {
+                return false;
+            }
+
             Packet pktSndKM1 = new Packet(0);
             pktSndKM1.command = CMD_REQ;
             pktSndKM1.sum = serialPort.GetCheckSum(pktSndKM1);
@@ -2044,6 +2055,25 @@ namespace SelveLio
             toolStripStatusLabel1.Text = "Please press valid key.";
         }
 
+        /// <summary>
+        /// True when every box holds a number Convert.ToDouble accepts. An empty box, a lone '-'
+        /// or pasted text is not one, and the status bar then asks for numbers.
+        /// </summary>
+        private bool AreNumbers(params TextBox[] boxes)
+        {
+            double value;
+            foreach (TextBox box in boxes)
+            {
+                if (!double.TryParse(box.Text, out value))
+                {
+                    toolStripStatusLabel1.Text = "Please enter a number in every box.";
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
         private void timer2_Tick(object sender, EventArgs e)
         {
             ECAN.CAN_OBJ frameinfo = new ECAN.CAN_OBJ();
@@ -2122,6 +2152,11 @@ namespace SelveLio
                 // Writes use the odd IDs 17/19 and 33..39. CanReadMessages ignores those IDs when
                 // they come back.
                 case CMD_WRITE1:
+                    // A box without a number sends nothing, instead of ending the program here.
+                    if (!AreNumbers(tbxSetVsec, tbxSetVbus, tbxSetIsec, tbxSetIbus))
+                    {
+                        break;
+                    }
                     frameinfo1.ID = 17;
                     // Each tick creates new data arrays. CanWrite stores the array reference, not
                     // a copy, so reusing one array across ticks would change frames still waiting
@@ -2152,6 +2187,11 @@ namespace SelveLio
                     break;
 
                 case CMD_WRITE2:
+                    if (!AreNumbers(tbxPIiKp, tbxPIiKi, tbxPIvKp, tbxPIvKi, tbxPRiKp, tbxPRiKr, tbxPRvKp, tbxPRvKr,
+                        txtVsecRampStep, txtIsecRampStep, txtVpriRampStep, txtIpriRampStep, tbSPS))
+                    {
+                        break;
+                    }
                     frameinfo1.ID = 33;
                     // Gain scales differ per field: Kp of the current loop ×10000, Kp of the
                     // voltage loop ×100000, Ki and Kr ×1000000. For example, 0.05 ×10000 gives

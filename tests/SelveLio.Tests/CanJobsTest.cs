@@ -98,6 +98,29 @@ namespace SelveLio.Tests
         }
 
         [Fact]
+        public void WriteWithABoxWithoutANumberSendsNothingAndAsksForNumbers()
+        {
+            ToolStripStatusLabel status = main.Get<ToolStripStatusLabel>("toolStripStatusLabel1");
+
+            Open();
+            WriteSettings1();
+            main.Get<TextBox>("tbxSetVsec").Text = "100";
+            main.Get<TextBox>("tbxSetIbus").Text = "-";
+            Send("btnWrite1_Click");
+            Assert.Equal("Please enter a number in every box.", status.Text);
+
+            status.Text = "";
+            main.Get<TextBox>("tbSPS").Text = "";
+            Send("btnWrite2_Click");
+            Assert.Equal("Please enter a number in every box.", status.Text);
+
+            main.Get<TextBox>("tbxSetVsec").Text = "";
+            Send("btnRead1_Click");
+            main.WaitFor(() => Text("tbxSetVsec") != "");
+            Assert.Equal("160", Text("tbxSetVsec"));
+        }
+
+        [Fact]
         public void Settings2WrittenComeBackOnReadInTheirFormats()
         {
             string[,] values =
