@@ -1377,7 +1377,13 @@ namespace SelveLio
                     item.Height = Convert.ToInt32(itemHeight);
                     // The font uses the smaller of the two scales, so text never overflows a box
                     // that was stretched in only one direction.
+                    Font oldFont = item.Font;
                     item.Font = new Font(item.Font.Name, float.Parse((pos[4] * Math.Min(scaleX, scaleY)).ToString()));
+                    // A control without a font of its own showed its parent's, which stays in use.
+                    if (oldFont != ctrlContainer.Font)
+                    {
+                        oldFont.Dispose();
+                    }
                 }
             }
         }
