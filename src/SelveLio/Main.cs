@@ -1336,7 +1336,7 @@ namespace SelveLio
             }
         }
 
-        private void ControlsChaneInit(Control ctrlContainer)
+        private void ControlsChangeInit(Control ctrlContainer)
         {
             // The scale is the current size divided by the recorded size. For example, a container
             // grown from 800 to 1200 wide gives scaleX 1.5.
@@ -1398,7 +1398,7 @@ namespace SelveLio
                 // and are ignored.
                 if (ControlsInfo.Count > 0)
                 {
-                    ControlsChaneInit(this.Controls[0]);
+                    ControlsChangeInit(this.Controls[0]);
                     ControlsChange(this.Controls[0]);
                 }
             }
@@ -1421,7 +1421,7 @@ namespace SelveLio
             // Cross-thread checks are switched off for every control, so UI members may be touched
             // from timer or receive threads without Invoke.
             Main.CheckForIllegalCrossThreadCalls = false;
-            InitiazeChart();
+            InitializeChart();
             lbChartX.Text = "(" + timer2_interval.ToString() + "ms)";
 
             lbPIiKp.Visible = lbPIiKi.Visible = lbPIvKp.Visible = lbPIvKi.Visible = true;
@@ -1450,7 +1450,7 @@ namespace SelveLio
 			this.Text = "CN028-2 SelveLio (DAB) Solution v1.03 (CAN)";
         }
 
-	    private void InitiazeChart()
+	    private void InitializeChart()
         {
             chart1.ChartAreas["ChartArea1"].AxisY.Minimum = 0;
             chart1.ChartAreas["ChartArea1"].AxisY.Maximum = 450;
@@ -1586,7 +1586,7 @@ namespace SelveLio
                         btnConnect.Text = "Disconnect";
                         gpControl.Enabled = gpChart.Enabled = tabControl1.Enabled = true;
                         timer2.Start();
-                        InitiazeChart();
+                        InitializeChart();
                     }
                 }
             }
@@ -2547,7 +2547,7 @@ namespace SelveLio
 
                     // The chart is refilled before timer2 starts, so RefreshChart always has a
                     // point to remove.
-                    InitiazeChart();
+                    InitializeChart();
                     timer2.Start();
                     timer1.Start();
                 }
