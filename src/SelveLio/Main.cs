@@ -1311,8 +1311,8 @@ namespace SelveLio
             // height.
             if (ctrlContainer.Parent == this)
             {
-                formWidth = Convert.ToDouble(ctrlContainer.Width);
-                formHeight = Convert.ToDouble(ctrlContainer.Height);
+                formWidth = ctrlContainer.Width;
+                formHeight = ctrlContainer.Height;
             }
 
             foreach (Control item in ctrlContainer.Controls)
@@ -1340,8 +1340,8 @@ namespace SelveLio
         {
             // The scale is the current size divided by the recorded size. For example, a container
             // grown from 800 to 1200 wide gives scaleX 1.5.
-            scaleX = Convert.ToDouble(ctrlContainer.Width) / formWidth;
-            scaleY = Convert.ToDouble(ctrlContainer.Height) / formHeight;
+            scaleX = ctrlContainer.Width / formWidth;
+            scaleY = ctrlContainer.Height / formHeight;
         }
 
         private void ControlsChange(Control ctrlContainer)
@@ -1378,7 +1378,7 @@ namespace SelveLio
                     // The font uses the smaller of the two scales, so text never overflows a box
                     // that was stretched in only one direction.
                     Font oldFont = item.Font;
-                    item.Font = new Font(item.Font.Name, float.Parse((pos[4] * Math.Min(scaleX, scaleY)).ToString()));
+                    item.Font = new Font(item.Font.Name, (float)(pos[4] * Math.Min(scaleX, scaleY)));
                     // A control without a font of its own showed its parent's, which stays in use.
                     if (oldFont != ctrlContainer.Font)
                     {
@@ -2086,7 +2086,7 @@ namespace SelveLio
             frameinfo.SendType = 0;
             frameinfo.data = new Byte[8];
             frameinfo.Reserved = new Byte[2];
-            frameinfo.DataLen = Convert.ToByte(8);
+            frameinfo.DataLen = 8;
             frameinfo.ExternFlag = 0;
             frameinfo.RemoteFlag = 0;
 
@@ -2094,7 +2094,7 @@ namespace SelveLio
             frameinfo1.SendType = 0;
             frameinfo1.data = new Byte[8];
             frameinfo1.Reserved = new Byte[2];
-            frameinfo1.DataLen = Convert.ToByte(8);
+            frameinfo1.DataLen = 8;
             frameinfo1.ExternFlag = 0;
             frameinfo1.RemoteFlag = 0;
 
@@ -2102,7 +2102,7 @@ namespace SelveLio
             frameinfo2.SendType = 0;
             frameinfo2.data = new Byte[8];
             frameinfo2.Reserved = new Byte[2];
-            frameinfo2.DataLen = Convert.ToByte(8);
+            frameinfo2.DataLen = 8;
             frameinfo2.ExternFlag = 0;
             frameinfo2.RemoteFlag = 0;
 
@@ -2110,7 +2110,7 @@ namespace SelveLio
             frameinfo3.SendType = 0;
             frameinfo3.data = new Byte[8];
             frameinfo3.Reserved = new Byte[2];
-            frameinfo3.DataLen = Convert.ToByte(8);
+            frameinfo3.DataLen = 8;
             frameinfo3.ExternFlag = 0;
             frameinfo3.RemoteFlag = 0;
 
@@ -2118,7 +2118,7 @@ namespace SelveLio
             frameinfo4.SendType = 0;
             frameinfo4.data = new Byte[8];
             frameinfo4.Reserved = new Byte[2];
-            frameinfo4.DataLen = Convert.ToByte(8);
+            frameinfo4.DataLen = 8;
             frameinfo4.ExternFlag = 0;
             frameinfo4.RemoteFlag = 0;
 
@@ -2538,7 +2538,7 @@ namespace SelveLio
                     frameinfo.data = new Byte[8];
                     frameinfo.Reserved = new Byte[2];
                     frameinfo.ID = 1;
-                    frameinfo.DataLen = Convert.ToByte(8);
+                    frameinfo.DataLen = 8;
                     frameinfo.ExternFlag = 0;
                     frameinfo.RemoteFlag = 0;
                     frameinfo.data = dummy;
@@ -2707,7 +2707,7 @@ namespace SelveLio
         {
             ECAN.CAN_ERR_INFO errinfo = new ECAN.CAN_ERR_INFO();
 
-            if (ECAN.ECANDLL.ReadErrInfo((uint)CAN_DEVICE_TYPE, (uint)CAN_DEVICE_INDEX, 0, out errinfo) == ECAN.ECANStatus.STATUS_OK)
+            if (ECAN.ECANDLL.ReadErrInfo(CAN_DEVICE_TYPE, CAN_DEVICE_INDEX, 0, out errinfo) == ECAN.ECANStatus.STATUS_OK)
             {
                 CanErrCode = errinfo.ErrCode;
                 // Index 1 of Passive_ErrData is stored as the receive error count and index 2 as

@@ -329,11 +329,11 @@ namespace SelveLio
         {
             // Every packet starts with the fixed head byte 0xAA, and data is sized to match
             // length.
-            head = (byte)0xAA;
+            head = 0xAA;
             command = 0x00;
-            length = (int)size;
+            length = size;
             sum = 0;
-            data = new byte[(int)size];
+            data = new byte[size];
         }
     }
 }
