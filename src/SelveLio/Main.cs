@@ -1508,7 +1508,7 @@ namespace SelveLio
 
             // 0xF0 is the only reply command accepted as an acknowledgement. Any other reply
             // counts as a failure even if the checksum matched.
-            if (pktReturn.command == 0xF0)
+            if (pktReturn.command == CommandCategory.RET_OK)
             {
                 toolStripStatusLabel1.Text = "";
                 return true;
@@ -1658,13 +1658,13 @@ namespace SelveLio
                     // the selection unchanged.
                     switch (pktRtn.data[0])
                     {
-                        case 0:
+                        case App.P2S_TargetS:
                             cmbApp.SelectedIndex = 0;
                             break;
-                        case 1:
+                        case App.S2P_TargetS:
                             cmbApp.SelectedIndex = 1;
                             break;
-                        case 2:
+                        case App.S2P_TargetP:
                             cmbApp.SelectedIndex = 2;
                             break;
                     }
@@ -2130,27 +2130,27 @@ namespace SelveLio
                 // so either name selects this path. Reads are request frames with even IDs (16/18,
                 // 32..38). The replies are parsed in CanReadMessages under the same IDs.
                 case CMD_READ1:
-                    frameinfo1.ID = 16;
+                    frameinfo1.ID = CommandCategory.CAN_READ1_1;
                     // This frame uses the shared dummy buffer, which is never written in this
                     // class. It replaces the fresh array set up above.
                     frameinfo1.data = dummy;
                     CanWrite(frameinfo1);
-                    frameinfo2.ID = 18;
+                    frameinfo2.ID = CommandCategory.CAN_READ1_2;
                     frameinfo2.data = dummy;
                     CanWrite(frameinfo2);
                     break;
 
                 case CMD_READ2:
-                    frameinfo1.ID = 32;
+                    frameinfo1.ID = CommandCategory.CAN_READ2_1;
                     frameinfo1.data = dummy;
                     CanWrite(frameinfo1);
-                    frameinfo2.ID = 34;
+                    frameinfo2.ID = CommandCategory.CAN_READ2_2;
                     frameinfo2.data = dummy;
                     CanWrite(frameinfo2);
-                    frameinfo3.ID = 36;
+                    frameinfo3.ID = CommandCategory.CAN_READ2_3;
                     frameinfo3.data = dummy;
                     CanWrite(frameinfo3);
-                    frameinfo4.ID = 38;
+                    frameinfo4.ID = CommandCategory.CAN_READ2_4;
                     frameinfo4.data = dummy;
                     CanWrite(frameinfo4);
                     break;
@@ -2163,7 +2163,7 @@ namespace SelveLio
                     {
                         break;
                     }
-                    frameinfo1.ID = 17;
+                    frameinfo1.ID = CommandCategory.CAN_WRITE1_1;
                     // Each tick creates new data arrays. CanWrite stores the array reference, not
                     // a copy, so reusing one array across ticks would change frames still waiting
                     // in the send buffer.
@@ -2186,7 +2186,7 @@ namespace SelveLio
                     CanWrite(frameinfo1);
                     // The Ibus setpoint gets its own frame, ID 19, because frame 17 already uses
                     // all eight data bytes.
-                    frameinfo2.ID = 19;
+                    frameinfo2.ID = CommandCategory.CAN_WRITE1_2;
                     frameinfo2.data[0] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) / 256);
                     frameinfo2.data[1] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) % 256);
                     CanWrite(frameinfo2);
@@ -2198,7 +2198,7 @@ namespace SelveLio
                     {
                         break;
                     }
-                    frameinfo1.ID = 33;
+                    frameinfo1.ID = CommandCategory.CAN_WRITE2_1;
                     // Gain scales differ per field: Kp of the current loop ×10000, Kp of the
                     // voltage loop ×100000, Ki and Kr ×1000000. For example, 0.05 ×10000 gives
                     // 500, so the bytes are 1 and 244.
@@ -2211,7 +2211,7 @@ namespace SelveLio
                     frameinfo1.data[6] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) / 256);
                     frameinfo1.data[7] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) % 256);
                     CanWrite(frameinfo1);
-                    frameinfo2.ID = 35;
+                    frameinfo2.ID = CommandCategory.CAN_WRITE2_2;
                     frameinfo2.data[0] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) / 256);
                     frameinfo2.data[1] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) % 256);
                     frameinfo2.data[2] = (byte)(((Convert.ToDouble(tbxPRiKr.Text) + 0) * 1000000) / 256);
@@ -2221,7 +2221,7 @@ namespace SelveLio
                     frameinfo2.data[6] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) / 256);
                     frameinfo2.data[7] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) % 256);
                     CanWrite(frameinfo2);
-                    frameinfo3.ID = 37;
+                    frameinfo3.ID = CommandCategory.CAN_WRITE2_3;
                     frameinfo3.data[0] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) / 256);
                     frameinfo3.data[1] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) % 256);
                     frameinfo3.data[2] = (byte)(((Convert.ToDouble(txtIsecRampStep.Text) + 0) * 1000) / 256);
@@ -2234,7 +2234,7 @@ namespace SelveLio
                     frameinfo3.data[6] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) / 256);
                     frameinfo3.data[7] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) % 256);
                     CanWrite(frameinfo3);
-                    frameinfo4.ID = 39;
+                    frameinfo4.ID = CommandCategory.CAN_WRITE2_4;
                     // SPS uses the same +328, ×100 offset encoding as the currents.
                     frameinfo4.data[0] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) / 256);
                     frameinfo4.data[1] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) % 256);
@@ -2242,25 +2242,25 @@ namespace SelveLio
                     break;
 
                 case CMD_ERR_RST:
-                    frameinfo.ID = 6;
+                    frameinfo.ID = CMD_ERR_RST;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     break;
 
                 case CMD_SPS_EN:
-                    frameinfo.ID = 13;
+                    frameinfo.ID = CMD_SPS_EN;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     break;
 
                 case CMD_SPS_DIS:
-                    frameinfo.ID = 14;
+                    frameinfo.ID = CMD_SPS_DIS;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     break;
 
                 case CMD_RUN:
-                    frameinfo.ID = 3;
+                    frameinfo.ID = CMD_RUN;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     // While running, the application cannot be changed. Stop, or a FAULT state
@@ -2271,7 +2271,7 @@ namespace SelveLio
                     break;
 
                 case CMD_STOP:
-                    frameinfo.ID = 4;
+                    frameinfo.ID = CMD_STOP;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     btnRun.ForeColor = Color.Lime;
@@ -2286,7 +2286,7 @@ namespace SelveLio
                     timer1.Stop();
                     timer2.Stop();
                     timer2.Dispose();
-                    frameinfo.ID = 2;
+                    frameinfo.ID = CMD_DISCONNECT;
                     frameinfo.data = dummy;
                     CanWrite(frameinfo);
                     gpControl.Enabled = gpChart.Enabled = tabControl1.Enabled = false;
@@ -2335,13 +2335,13 @@ namespace SelveLio
                     tbxMonTemp.Text = (Convert.ToDouble((pktRtn.data[10] * 256) + pktRtn.data[11]) / 1 - 0).ToString();
                     switch (pktRtn.data[12])
                     {
-                        case 0x00:
+                        case State.STANDBY:
                             tbxMonState.Text = "STANDBY";
                             break;
-                        case 0x01:
+                        case State.RUN:
                             tbxMonState.Text = "RUN";
                             break;
-                        case 0x02:
+                        case State.FAULT:
                             tbxMonState.Text = "FAULT";
                             cmbApp.Enabled = true;
                             cmbOprtMode.Enabled = true;
@@ -2403,7 +2403,7 @@ namespace SelveLio
         /// </summary>
         private void RefreshErr()
         {
-            if ((Err_code & 0x0001) == 0x0001)
+            if ((Err_code & ErrorCode.I_POE) == ErrorCode.I_POE)
             {
                 picErrIPoe.BackColor = Color.Red;
             }
@@ -2412,7 +2412,7 @@ namespace SelveLio
                 picErrIPoe.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0002) == 0x0002)
+            if ((Err_code & ErrorCode.Isec_OCP) == ErrorCode.Isec_OCP)
             {
                 picErrIsecOcp.BackColor = Color.Red;
             }
@@ -2421,7 +2421,7 @@ namespace SelveLio
                 picErrIsecOcp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0004) == 0x0004)
+            if ((Err_code & ErrorCode.Ibus_OCP) == ErrorCode.Ibus_OCP)
             {
                 picErrIbusOcp.BackColor = Color.Red;
             }
@@ -2430,7 +2430,7 @@ namespace SelveLio
                 picErrIbusOcp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0008) == 0x0008)
+            if ((Err_code & ErrorCode.Vout_OVP) == ErrorCode.Vout_OVP)
             {
                 picErrVoutOvp.BackColor = Color.Red;
             }
@@ -2439,7 +2439,7 @@ namespace SelveLio
                 picErrVoutOvp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0010) == 0x0010)
+            if ((Err_code & ErrorCode.Vout_UVP) == ErrorCode.Vout_UVP)
             {
                 picErrVoutUvp.BackColor = Color.Red;
             }
@@ -2448,7 +2448,7 @@ namespace SelveLio
                 picErrVoutUvp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0020) == 0x0020)
+            if ((Err_code & ErrorCode.Vbus_OVP) == ErrorCode.Vbus_OVP)
             {
                 picErrVbusOvp.BackColor = Color.Red;
             }
@@ -2457,7 +2457,7 @@ namespace SelveLio
                 picErrVbusOvp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0040) == 0x0040)
+            if ((Err_code & ErrorCode.Vbus_UVP) == ErrorCode.Vbus_UVP)
             {
                 picErrVbusUvp.BackColor = Color.Red;
             }
@@ -2466,7 +2466,7 @@ namespace SelveLio
                 picErrVbusUvp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0080) == 0x0080)
+            if ((Err_code & ErrorCode.OTP) == ErrorCode.OTP)
             {
                 picErrOtp.BackColor = Color.Red;
             }
@@ -2475,7 +2475,7 @@ namespace SelveLio
                 picErrOtp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0100) == 0x0100)
+            if ((Err_code & ErrorCode.OLP) == ErrorCode.OLP)
             {
                 picErrOlp.BackColor = Color.Red;
             }
@@ -2484,7 +2484,7 @@ namespace SelveLio
                 picErrOlp.BackColor = Color.Green;
             }
 
-            if ((Err_code & 0x0200) == 0x0200)
+            if ((Err_code & ErrorCode.I_ZERO) == ErrorCode.I_ZERO)
             {
                 picErrIZero.BackColor = Color.Red;
             }
@@ -2537,7 +2537,7 @@ namespace SelveLio
                     frameinfo.SendType = 0;
                     frameinfo.data = new Byte[8];
                     frameinfo.Reserved = new Byte[2];
-                    frameinfo.ID = 1;
+                    frameinfo.ID = CMD_CONNECT;
                     frameinfo.DataLen = 8;
                     frameinfo.ExternFlag = 0;
                     frameinfo.RemoteFlag = 0;
@@ -2740,16 +2740,16 @@ namespace SelveLio
 
                 switch (frameinfo.ID)
                 {
-                    case 16:	// Read1 msg 
+                    case CommandCategory.CAN_READ1_1:	// Read1 msg 
                         switch (frameinfo.data[0])
                         {
-                            case 0x00:
+                            case App.P2S_TargetS:
                                 cmbApp.SelectedIndex = 0;
                                 break;
-                            case 0x01:
+                            case App.S2P_TargetS:
                                 cmbApp.SelectedIndex = 1;
                                 break;
-                            case 0x02:
+                            case App.S2P_TargetP:
                                 cmbApp.SelectedIndex = 2;
                                 break;
                         }
@@ -2772,32 +2772,32 @@ namespace SelveLio
                         break;
                     // The Ibus setpoint arrives separately in frame 18, so a Read1 fills the tab
                     // only after both 16 and 18 are received.
-                    case 18:	// Read1 msg
+                    case CommandCategory.CAN_READ1_2:	// Read1 msg
                         tbxSetIbus.Text = ((Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 100) - 328).ToString();
                         break;
-                    case 32:	// Read2 msg 
+                    case CommandCategory.CAN_READ2_1:	// Read2 msg 
                         tbxPIiKp.Text = ((Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 10000) - 0).ToString("F4");
                         tbxPIiKi.Text = ((Convert.ToDouble((frameinfo.data[2] * 256) + frameinfo.data[3]) / 1000000) - 0).ToString("F6");
                         tbxPIvKp.Text = ((Convert.ToDouble((frameinfo.data[4] * 256) + frameinfo.data[5]) / 100000) - 0).ToString("F5");
                         tbxPIvKi.Text = ((Convert.ToDouble((frameinfo.data[6] * 256) + frameinfo.data[7]) / 1000000) - 0).ToString("F6");
                         break;
-                    case 34:	// Read2 msg
+                    case CommandCategory.CAN_READ2_2:	// Read2 msg
                         tbxPRiKp.Text = ((Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 10000) - 0).ToString("F4");
                         tbxPRiKr.Text = ((Convert.ToDouble((frameinfo.data[2] * 256) + frameinfo.data[3]) / 1000000) - 0).ToString("F6");
                         tbxPRvKp.Text = ((Convert.ToDouble((frameinfo.data[4] * 256) + frameinfo.data[5]) / 100000) - 0).ToString("F5");
                         tbxPRvKr.Text = ((Convert.ToDouble((frameinfo.data[6] * 256) + frameinfo.data[7]) / 1000000) - 0).ToString("F6");
                         break;
-                    case 36:	// Read2 msg
+                    case CommandCategory.CAN_READ2_3:	// Read2 msg
                         txtVsecRampStep.Text = ((Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 1000) - 0).ToString("F2");
                         txtIsecRampStep.Text = ((Convert.ToDouble((frameinfo.data[2] * 256) + frameinfo.data[3]) / 1000) - 0).ToString("F2");
 
                         txtVpriRampStep.Text = ((Convert.ToDouble((frameinfo.data[4] * 256) + frameinfo.data[5]) / 100) - 0).ToString("F2");
                         txtIpriRampStep.Text = ((Convert.ToDouble((frameinfo.data[6] * 256) + frameinfo.data[7]) / 1000) - 0).ToString("F2");
                         break;
-                    case 38:	// Read2 msg
+                    case CommandCategory.CAN_READ2_4:	// Read2 msg
                         tbSPS.Text = ((Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 100) - 328).ToString();
                         break;
-                    case 48:        //monitor msg1
+                    case CommandCategory.CAN_MONITOR_1:        //monitor msg1
                         // Monitor frame 48 resets the watchdog counter that timer1 increments
                         // every 3 s.
                         WDT = 0;
@@ -2812,22 +2812,22 @@ namespace SelveLio
                         tbxMonVout.Text = vout.ToString();
                         tbxMonIout.Text = ((Convert.ToDouble((frameinfo.data[6] * 256) + frameinfo.data[7]) / 100) - 328).ToString("F2");
                         break;
-                    case 49:        //monitor msg2
+                    case CommandCategory.CAN_MONITOR_2:        //monitor msg2
                         // Power is an unsigned 16-bit value offset by 32768. For example, raw
                         // 33768 gives +1000 and raw 31768 gives -1000.
                         tbxMonPWR.Text = (Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 1 - 32768).ToString();
                         tbxMonTemp.Text = (Convert.ToDouble((frameinfo.data[2] * 256) + frameinfo.data[3]) / 1 - 0).ToString();
                         switch (frameinfo.data[4])
                         {
-                            case 0x00:
+                            case State.STANDBY:
                                 tbxMonState.Text = "STANDBY";
                                 break;
-                            case 0x01:
+                            case State.RUN:
                                 tbxMonState.Text = "RUN";
                                 break;
                             // A FAULT state re-enables the controls that Run disabled, so the user
                             // can change settings and press error reset.
-                            case 0x02:
+                            case State.FAULT:
                                 tbxMonState.Text = "FAULT";
                                 cmbApp.Enabled = true;
                                 cmbOprtMode.Enabled = true;
@@ -2839,19 +2839,19 @@ namespace SelveLio
                         // 9 of it.
                         Err_code = (frameinfo.data[5] * 256) + frameinfo.data[6];
                         break;
-                    case 50:        //monitor msg3
+                    case CommandCategory.CAN_MONITOR_3:        //monitor msg3
                         tbxMonTempHV.Text = (Convert.ToDouble((frameinfo.data[0] * 256) + frameinfo.data[1]) / 1 - 0).ToString();
                         // Frame 50 is treated as the last of the monitor set. It raises the flag
                         // that timer2_Tick consumes.
                         f_monitor = true;
                         break;
-                    case 17:
+                    case CommandCategory.CAN_WRITE1_1:
                         break;
-                    case 33:
+                    case CommandCategory.CAN_WRITE2_1:
                         break;
-                    case 35:
+                    case CommandCategory.CAN_WRITE2_2:
                         break;
-                    case 37:
+                    case CommandCategory.CAN_WRITE2_3:
                         break;
                 }
 
