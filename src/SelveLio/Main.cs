@@ -1745,11 +1745,11 @@ namespace SelveLio
             // A serial write is a three-step sequence: CMD_REQ, then CMD_CMDLEN with the payload
             // length, then the payload. Each step needs an acknowledgement before the next is
             // sent.
-            Packet pktSndKM1 = new Packet(0);
-            pktSndKM1.command = CMD_REQ;
-            pktSndKM1.sum = serialPort.GetCheckSum(pktSndKM1);
+            Packet pktSndReq = new Packet(0);
+            pktSndReq.command = CMD_REQ;
+            pktSndReq.sum = serialPort.GetCheckSum(pktSndReq);
 
-            Packet pktRtnKM1 = new Packet();
+            Packet pktRtnReq = new Packet();
 
             Packet pktSnd = new Packet(1);
             pktSnd.command = CMD_CMDLEN;
@@ -1759,27 +1759,27 @@ namespace SelveLio
 
             Packet pktRtn = new Packet();
 
-            Packet pktSndKM4 = new Packet(10);
-            pktSndKM4.command = CMD_WRITE1;
-            pktSndKM4.data[0] = (byte)cmbApp.SelectedIndex;
-            pktSndKM4.data[1] = (byte)(((Convert.ToDouble(tbxSetVsec.Text) + 0) * 50) / 256);
-            pktSndKM4.data[2] = (byte)(((Convert.ToDouble(tbxSetVsec.Text) + 0) * 50) % 256);
-            pktSndKM4.data[3] = (byte)(((Convert.ToDouble(tbxSetVbus.Text) + 0) * 50) / 256);
-            pktSndKM4.data[4] = (byte)(((Convert.ToDouble(tbxSetVbus.Text) + 0) * 50) % 256);
-            pktSndKM4.data[5] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) / 256);
-            pktSndKM4.data[6] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) % 256);
-            pktSndKM4.data[7] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) / 256);
-            pktSndKM4.data[8] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) % 256);
-            pktSndKM4.data[9] = (byte)(cmbOprtMode.SelectedIndex == 0 ? 1 : 0);
-            pktSndKM4.sum = serialPort.GetCheckSum(pktSndKM4);
+            Packet pktSndData = new Packet(10);
+            pktSndData.command = CMD_WRITE1;
+            pktSndData.data[0] = (byte)cmbApp.SelectedIndex;
+            pktSndData.data[1] = (byte)(((Convert.ToDouble(tbxSetVsec.Text) + 0) * 50) / 256);
+            pktSndData.data[2] = (byte)(((Convert.ToDouble(tbxSetVsec.Text) + 0) * 50) % 256);
+            pktSndData.data[3] = (byte)(((Convert.ToDouble(tbxSetVbus.Text) + 0) * 50) / 256);
+            pktSndData.data[4] = (byte)(((Convert.ToDouble(tbxSetVbus.Text) + 0) * 50) % 256);
+            pktSndData.data[5] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) / 256);
+            pktSndData.data[6] = (byte)(((Convert.ToDouble(tbxSetIsec.Text) + 328) * 100) % 256);
+            pktSndData.data[7] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) / 256);
+            pktSndData.data[8] = (byte)(((Convert.ToDouble(tbxSetIbus.Text) + 328) * 100) % 256);
+            pktSndData.data[9] = (byte)(cmbOprtMode.SelectedIndex == 0 ? 1 : 0);
+            pktSndData.sum = serialPort.GetCheckSum(pktSndData);
 
-            Packet pktRtnKM4 = new Packet();
+            Packet pktRtnData = new Packet();
 
-            if (TxRx(pktSndKM1, ref pktRtnKM1) == true)
+            if (TxRx(pktSndReq, ref pktRtnReq) == true)
             {
                 if (TxRx(pktSnd, ref pktRtn) == true)
                 {
-                    if (TxRx(pktSndKM4, ref pktRtnKM4) == true)
+                    if (TxRx(pktSndData, ref pktRtnData) == true)
                     {
                         return true;
                     }
@@ -1797,11 +1797,11 @@ namespace SelveLio
                 return false;
             }
 
-            Packet pktSndKM1 = new Packet(0);
-            pktSndKM1.command = CMD_REQ;
-            pktSndKM1.sum = serialPort.GetCheckSum(pktSndKM1);
+            Packet pktSndReq = new Packet(0);
+            pktSndReq.command = CMD_REQ;
+            pktSndReq.sum = serialPort.GetCheckSum(pktSndReq);
 
-            Packet pktRtnKM1 = new Packet();
+            Packet pktRtnReq = new Packet();
 
             Packet pktSnd = new Packet(1);
             pktSnd.command = CMD_CMDLEN;
@@ -1812,47 +1812,47 @@ namespace SelveLio
 
             Packet pktRtn = new Packet();
 
-            Packet pktSndKM5 = new Packet(26);
-            pktSndKM5.command = CMD_WRITE2;
-            pktSndKM5.data[0] = (byte)(((Convert.ToDouble(tbxPIiKp.Text) + 0) * 10000) / 256);
-            pktSndKM5.data[1] = (byte)(((Convert.ToDouble(tbxPIiKp.Text) + 0) * 10000) % 256);
-            pktSndKM5.data[2] = (byte)(((Convert.ToDouble(tbxPIiKi.Text) + 0) * 1000000) / 256);
-            pktSndKM5.data[3] = (byte)(((Convert.ToDouble(tbxPIiKi.Text) + 0) * 1000000) % 256);
-            pktSndKM5.data[4] = (byte)(((Convert.ToDouble(tbxPIvKp.Text) + 0) * 100000) / 256);
-            pktSndKM5.data[5] = (byte)(((Convert.ToDouble(tbxPIvKp.Text) + 0) * 100000) % 256);
-            pktSndKM5.data[6] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) / 256);
-            pktSndKM5.data[7] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) % 256);
+            Packet pktSndData = new Packet(26);
+            pktSndData.command = CMD_WRITE2;
+            pktSndData.data[0] = (byte)(((Convert.ToDouble(tbxPIiKp.Text) + 0) * 10000) / 256);
+            pktSndData.data[1] = (byte)(((Convert.ToDouble(tbxPIiKp.Text) + 0) * 10000) % 256);
+            pktSndData.data[2] = (byte)(((Convert.ToDouble(tbxPIiKi.Text) + 0) * 1000000) / 256);
+            pktSndData.data[3] = (byte)(((Convert.ToDouble(tbxPIiKi.Text) + 0) * 1000000) % 256);
+            pktSndData.data[4] = (byte)(((Convert.ToDouble(tbxPIvKp.Text) + 0) * 100000) / 256);
+            pktSndData.data[5] = (byte)(((Convert.ToDouble(tbxPIvKp.Text) + 0) * 100000) % 256);
+            pktSndData.data[6] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) / 256);
+            pktSndData.data[7] = (byte)(((Convert.ToDouble(tbxPIvKi.Text) + 0) * 1000000) % 256);
 
-            pktSndKM5.data[8] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) / 256);
-            pktSndKM5.data[9] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) % 256);
-            pktSndKM5.data[10] = (byte)(((Convert.ToDouble(tbxPRiKr.Text) + 0) * 1000000) / 256);
-            pktSndKM5.data[11] = (byte)(((Convert.ToDouble(tbxPRiKr.Text) + 0) * 1000000) % 256);
-            pktSndKM5.data[12] = (byte)(((Convert.ToDouble(tbxPRvKp.Text) + 0) * 100000) / 256);
-            pktSndKM5.data[13] = (byte)(((Convert.ToDouble(tbxPRvKp.Text) + 0) * 100000) % 256);
-            pktSndKM5.data[14] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) / 256);
-            pktSndKM5.data[15] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) % 256);
+            pktSndData.data[8] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) / 256);
+            pktSndData.data[9] = (byte)(((Convert.ToDouble(tbxPRiKp.Text) + 0) * 10000) % 256);
+            pktSndData.data[10] = (byte)(((Convert.ToDouble(tbxPRiKr.Text) + 0) * 1000000) / 256);
+            pktSndData.data[11] = (byte)(((Convert.ToDouble(tbxPRiKr.Text) + 0) * 1000000) % 256);
+            pktSndData.data[12] = (byte)(((Convert.ToDouble(tbxPRvKp.Text) + 0) * 100000) / 256);
+            pktSndData.data[13] = (byte)(((Convert.ToDouble(tbxPRvKp.Text) + 0) * 100000) % 256);
+            pktSndData.data[14] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) / 256);
+            pktSndData.data[15] = (byte)(((Convert.ToDouble(tbxPRvKr.Text) + 0) * 1000000) % 256);
 
-            pktSndKM5.data[16] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) / 256);
-            pktSndKM5.data[17] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) % 256);
+            pktSndData.data[16] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) / 256);
+            pktSndData.data[17] = (byte)(((Convert.ToDouble(tbSPS.Text) + 328) * 100) % 256);
 
-            pktSndKM5.data[18] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) / 256);
-            pktSndKM5.data[19] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) % 256);
-            pktSndKM5.data[20] = (byte)(((Convert.ToDouble(txtIsecRampStep.Text) + 0) * 1000) / 256);
-            pktSndKM5.data[21] = (byte)(((Convert.ToDouble(txtIsecRampStep.Text) + 0) * 1000) % 256);
+            pktSndData.data[18] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) / 256);
+            pktSndData.data[19] = (byte)(((Convert.ToDouble(txtVsecRampStep.Text) + 0) * 1000) % 256);
+            pktSndData.data[20] = (byte)(((Convert.ToDouble(txtIsecRampStep.Text) + 0) * 1000) / 256);
+            pktSndData.data[21] = (byte)(((Convert.ToDouble(txtIsecRampStep.Text) + 0) * 1000) % 256);
 
-            pktSndKM5.data[22] = (byte)(((Convert.ToDouble(txtVpriRampStep.Text) + 0) * 100) / 256);
-            pktSndKM5.data[23] = (byte)(((Convert.ToDouble(txtVpriRampStep.Text) + 0) * 100) % 256);
-            pktSndKM5.data[24] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) / 256);
-            pktSndKM5.data[25] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) % 256);
+            pktSndData.data[22] = (byte)(((Convert.ToDouble(txtVpriRampStep.Text) + 0) * 100) / 256);
+            pktSndData.data[23] = (byte)(((Convert.ToDouble(txtVpriRampStep.Text) + 0) * 100) % 256);
+            pktSndData.data[24] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) / 256);
+            pktSndData.data[25] = (byte)(((Convert.ToDouble(txtIpriRampStep.Text) + 0) * 1000) % 256);
 
-            pktSndKM5.sum = serialPort.GetCheckSum(pktSndKM5);
+            pktSndData.sum = serialPort.GetCheckSum(pktSndData);
 
-            Packet pktRtnKM5 = new Packet();
-            if (TxRx(pktSndKM1, ref pktRtnKM1) == true)
+            Packet pktRtnData = new Packet();
+            if (TxRx(pktSndReq, ref pktRtnReq) == true)
             {
                 if (TxRx(pktSnd, ref pktRtn) == true)
                 {
-                    if (TxRx(pktSndKM5, ref pktRtnKM5) == true)
+                    if (TxRx(pktSndData, ref pktRtnData) == true)
                     {
                         return true;
                     }
